@@ -13,7 +13,7 @@ public static class Program
     public static void Play(params string[] lines)
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        string[][] inputs = lines.Select(line => line.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(words => words.Length > 0).ToArray();
+        string[][] inputs = lines.Select(line => line.Split(' ')).ToArray();
         float end = float.Parse(inputs[^1][0]);
         Engine.scenes.Clear();
         Engine.scenes.Add(FightScene.Build);

@@ -36,19 +36,12 @@ public class FightTests
         Input.pressed.Add("Mouse0");
     }
 
+    // O que o jogo escreve enquanto joga
     private static string Output(Action play)
     {
-        TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        try
-        {
-            play();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        play();
         return output.ToString();
     }
 

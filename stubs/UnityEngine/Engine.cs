@@ -97,9 +97,6 @@ namespace UnityEngine
         {
             objects.ForEach(o => o.destroyed = true);
             objects.Clear();
-            coroutines.Clear();
-            destroys.Clear();
-            Physics2D.Clear();
             activeScene = index;
             sceneToLoad = -1;
             scenes[index]();

@@ -122,7 +122,5 @@ namespace UnityEngine
             }
             contacts = touching;
         }
-
-        internal static void Clear() => contacts.Clear();
     }
 }
