@@ -52,7 +52,7 @@ public static class Program
         Console.WriteLine($"[{Engine.time:0.00}] tela: jogador {At(player)}, boss {bossText}, câmera {At(camera.gameObject)} tamanho {camera.orthographicSize:0.00}, balas {Engine.Components<Bullet>().Count}, summoners {Engine.Components<Summoner>().Count}");
     }
 
-    private static GameObject Find(string tag) => Engine.objects.Find(o => o.CompareTag(tag));
+    public static GameObject Find(string tag) => Engine.objects.Find(o => o.CompareTag(tag));
 
     private static string At(GameObject o) => $"({o.transform.position.x:0.00}, {o.transform.position.y:0.00})";
 }

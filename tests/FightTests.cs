@@ -12,7 +12,7 @@ using Xunit;
 // Cada teste joga a cena do exemplo pelo Program, como o host faz, e segue quadro a quadro quando precisa
 public class FightTests
 {
-    private static Transform Of(string tag) => Engine.objects.Find(o => o.CompareTag(tag))?.transform;
+    private static Transform Of(string tag) => Program.Find(tag)?.transform;
 
     private static float Life(Component script) => (float)script.GetType().GetField("life", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(script);
 
