@@ -77,8 +77,8 @@ public class BossController : MonoBehaviour
         if (isAttacking) return;
 
         // Escolher um ponto de movimento aleatório dentro dos limites definidos pelo retângulo
-        float randomX = Random.Range(movementBounds.xMin, movementBounds.xMin + movementBounds.width);
-        float randomY = Random.Range(movementBounds.yMin, movementBounds.yMin + movementBounds.height);
+        float randomX = Random.Range(movementBounds.xMin, movementBounds.xMax);
+        float randomY = Random.Range(movementBounds.yMin, movementBounds.yMax);
 
         // Atualizar a direção do movimento para o novo alvo
         targetPos = new Vector3(randomX, randomY, transform.position.z);
@@ -238,8 +238,8 @@ public class BossController : MonoBehaviour
         for (int i = 0; i < teleportCount; i++)
         {
             // Escolher um ponto aleatório para o teleporte
-            float randomX = Random.Range(movementBounds.xMin, movementBounds.xMin + movementBounds.width);
-            float randomY = Random.Range(movementBounds.yMin, movementBounds.yMin + movementBounds.height);
+            float randomX = Random.Range(movementBounds.xMin, movementBounds.xMax);
+            float randomY = Random.Range(movementBounds.yMin, movementBounds.yMax);
 
             // Teleporta para a posição aleatória
             transform.position = new Vector3(randomX, randomY, transform.position.z);
