@@ -32,10 +32,10 @@ public class camController: MonoBehaviour
 
      transform.position = Vector3.Lerp (transform.position, desiredPosition, smoothSpeed);
 
-     AdjustcamSize();
+     AdjustCamSize();
    }
 
-   private void AdjustcamSize()
+   private void AdjustCamSize()
    {
     float distance = Vector3.Distance(player.position, boss.position);
      float newSize = Mathf.Clamp(distance / 2, minSize, maxSize);
